@@ -22,5 +22,7 @@ public class CombineMeshes : MonoBehaviour
 
 		transform.GetComponent<MeshFilter>().mesh = new Mesh();
 		transform.GetComponent<MeshFilter>().mesh.CombineMeshes( combine );
+		// The loop above hid this object too, as its own MeshFilter is among the children's.
+		gameObject.SetActive( true );
 	}
 }

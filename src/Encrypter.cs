@@ -22,7 +22,7 @@ public class Encrypter : MonoBehaviour
     if (other.name == "Player")
     {
       if (other.GetComponent<PlayerController>().GetGun().IsActive)
-        AudioManager.Instance.decrypt.Play();
+        AudioManager.Instance.encrypt.Play();
 
       other.GetComponent<PlayerController>().GetGun().RemoveProgram();
     }

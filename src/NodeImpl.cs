@@ -206,8 +206,7 @@ public abstract class NodeImpl : MonoBehaviour {
 	protected void Load(Func<Vector3, Vector3, Transform> function) {
 		scriptNode = new Script.Function<Vector3, Vector3, Transform>(function);
 		ConnectorTypes[] connectors = {ConnectorTypes.Vector, ConnectorTypes.Vector};
-		// The output connector is Vector even though the function returns a Transform.
-		Init(connectors, ConnectorTypes.Vector);
+		Init(connectors, ConnectorTypes.Object);
 	}
 
 	protected void Load(Func<Transform, bool, Transform> function) {

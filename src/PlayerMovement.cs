@@ -371,9 +371,9 @@ public class PlayerMovement : MonoBehaviour
             Parent = collision.transform;
             onGround = true;
 
-            // A safe point is only saved with exactly 20 contacts and when standing on something
-            // without ProgrammableValues, which leaves out spawned, changeable objects.
-            if (collision.contacts.Length == 20)
+            // A safe point is only saved when standing on something without ProgrammableValues,
+            // which leaves out spawned, changeable objects.
+            if (collision.contacts.Length > 0)
             {
                 if (Parent.GetComponent<ProgrammableValues>() == null)
                 {

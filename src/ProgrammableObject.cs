@@ -61,7 +61,7 @@ public class ProgrammableObject : RayGameObject
                 values.TargetPosition = values.InitialPosition;   /// return to the original position
             }
             values.TargetScale = values.InitialScale;               /// return to the original scale
-            collider.isTrigger = values.InitiallyATrigger;          /// return to the original trigger state
+            values.TargetTrigger = values.InitiallyATrigger;        /// return to the original trigger state
 
             Active = false;
         }

@@ -1,0 +1,11 @@
+/// <summary>
+/// The value types a node connector carries; the names are the type strings ConnectorModel compares.
+/// </summary>
+public enum ConnectorTypes
+{
+	Number,
+	Vector,
+	Bool,
+	Object,
+	Generic
+}
