@@ -140,7 +140,8 @@ public class NodeContext : MonoBehaviour
     }
     TextWriter GetFileWriter(string file)
     {
-		return null;
+		// Written where Resources.Load reads programs.
+		return new StreamWriter(Application.dataPath + "/Resources/" + file + ".txt");
     }
     TextReader GetFileReader(string file)
     {
