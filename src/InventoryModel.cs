@@ -175,7 +175,7 @@ public class InventoryModel : RayGameObject
 		tri.triangles = new int[]{0, 2, 1};
 		tri.normals = new Vector3[]{ Vector3.forward, Vector3.forward, Vector3.forward };
 		tri.uv = new Vector2[]{ Vector2.zero, Vector2.zero, Vector2.zero };
-		back = GameObject.CreatePrimitive(PrimitiveType.Cube).transform;
+		back = GameObject.CreatePrimitive(PrimitiveType.Quad).transform;
 		back.name = "Back";
 		back.parent = transform;
 		back.localScale = initialBackScale;

@@ -176,6 +176,7 @@ namespace UnityEngine
 
 		static Dictionary<Tuple<Collider, Collider>, Collision> touching = new Dictionary<Tuple<Collider, Collider>, Collision>();
 		static HashSet<Tuple<Collider, Collider>> overlapping = new HashSet<Tuple<Collider, Collider>>();
+		static readonly Dictionary<Collider, Bounds> lastBounds = new Dictionary<Collider, Bounds>();
 
 		internal static Bounds WorldBox(Transform t, Bounds local)
 		{
@@ -295,7 +296,16 @@ namespace UnityEngine
 						Vector3 overlap = Overlap(a, b);
 						if (overlap.x < -contactOffset || overlap.y < -contactOffset || overlap.z < -contactOffset)
 							continue;
-						int axis = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
+						// The boxes are pushed apart along the axis they met on: one they were apart on in
+						// the last step, the least deep of those, or of all axes when there is none.
+						Bounds lastA, lastB;
+						Vector3 before = Overlap(lastBounds.TryGetValue(mine, out lastA) ? lastA : a, lastBounds.TryGetValue(other, out lastB) ? lastB : b);
+						int axis = -1;
+						for (int k = 0; k < 3; k++)
+							if (before[k] <= 0f && (axis < 0 || overlap[k] < overlap[axis]))
+								axis = k;
+						if (axis < 0)
+							axis = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
 						Vector3 normal = Vector3.zero;
 						normal[axis] = a.center[axis] >= b.center[axis] ? 1f : -1f;
 						Vector3 otherVelocity = otherBody != null ? otherBody.velocity : Vector3.zero;
@@ -314,6 +324,9 @@ namespace UnityEngine
 					}
 				}
 			}
+			lastBounds.Clear();
+			foreach (Collider c in all)
+				lastBounds[c] = c.bounds;
 			SendCollisions(now);
 			SendTriggers(all);
 		}
