@@ -28,7 +28,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, JsonElement> values;
-		static string path = Path.Combine(Path.GetTempPath(), "unity-playerprefs.json");
+		static string path = Path.Combine(Application.dataPath, "PlayerPrefs.json");
 
 		// The file the prefs are kept in; setting it reads that file again.
 		public static string FilePath

@@ -79,11 +79,13 @@ namespace UnityEngine
 			return !mb.destroyed && mb.started && mb.enabled && mb.gameObject.activeInHierarchy;
 		}
 
+		// The newest objects are sent a message first.
 		static void Broadcast(string message)
 		{
-			foreach (GameObject go in objects.ToArray())
-				if (go.activeInHierarchy)
-					SendAll(go, message);
+			GameObject[] all = objects.ToArray();
+			for (int i = all.Length - 1; i >= 0; i--)
+				if (all[i].activeInHierarchy)
+					SendAll(all[i], message);
 		}
 
 		static void SendAll(GameObject go, string message, params object[] args)
