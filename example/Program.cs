@@ -98,7 +98,7 @@ namespace Example
 		}
 
 		// Where a point shows on the screen of the main camera, so the mouse can be put on it.
-		static bool OnScreen(Vector3 point, out Vector2 pixel)
+		public static bool OnScreen(Vector3 point, out Vector2 pixel)
 		{
 			pixel = Vector2.zero;
 			Camera cam = Camera.main;
@@ -110,11 +110,13 @@ namespace Example
 			return local.z > 0f && pixel.x >= 0f && pixel.x <= Screen.width && pixel.y >= 0f && pixel.y <= Screen.height;
 		}
 
-		// One line an object: name, world position, local scale, where it shows on screen, text and colour;
+		// One line an object: name, world position, local scale, turn, where it shows on screen, text and colour;
 		// inactive objects are named but not opened.
 		static void Write(Transform t, int depth, StringBuilder text)
 		{
 			text.Append(' ', depth * 2).Append(t.name).Append(' ').Append(t.position).Append(" scale ").Append(t.localScale);
+			if (t.rotation != Quaternion.identity)
+				text.Append(" turned ").Append(t.eulerAngles);
 			if (!t.gameObject.activeInHierarchy)
 			{
 				text.AppendLine(" inactive");

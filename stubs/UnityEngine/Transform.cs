@@ -14,9 +14,46 @@ namespace UnityEngine
 		Quaternion m_LocalRotation = Quaternion.identity;
 		Vector3 m_LocalScale = Vector3.one;
 
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+		// The world values are worked out once after a change here or above.
+		[NonSerialized] bool dirty = true;
+		[NonSerialized] Matrix4x4 world;
+		[NonSerialized] Quaternion worldRotation;
+		[NonSerialized] Vector3 worldScale;
+
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; Invalidate(); } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; Invalidate(); } }
+		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; Invalidate(); } }
+
+		// A clean transform has clean parents, so a dirty one has dirty children.
+		internal void Invalidate()
+		{
+			if (dirty)
+				return;
+			dirty = true;
+			foreach (Transform child in children)
+				child.Invalidate();
+		}
+
+		void Refresh()
+		{
+			if (!dirty)
+				return;
+			Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
+			if (parentTransform == null)
+			{
+				world = local;
+				worldRotation = m_LocalRotation;
+				worldScale = m_LocalScale;
+			}
+			else
+			{
+				parentTransform.Refresh();
+				world = parentTransform.world * local;
+				worldRotation = parentTransform.worldRotation * m_LocalRotation;
+				worldScale = Vector3.Scale(parentTransform.worldScale, m_LocalScale);
+			}
+			dirty = false;
+		}
 
 		public Transform parent
 		{
@@ -33,6 +70,7 @@ namespace UnityEngine
 				parentTransform = value;
 				if (value != null)
 					value.children.Add(this);
+				Invalidate();
 				position = pos;
 				rotation = rot;
 				Vector3 parentScale = value != null ? value.lossyScale : Vector3.one;
@@ -44,36 +82,29 @@ namespace UnityEngine
 
 		static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Matrix4x4 localToWorldMatrix
-		{
-			get
-			{
-				Matrix4x4 local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
-				return parentTransform == null ? local : parentTransform.localToWorldMatrix * local;
-			}
-		}
+		public Matrix4x4 localToWorldMatrix { get { Refresh(); return world; } }
 
 		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Vector3 position
 		{
-			get { return parentTransform == null ? m_LocalPosition : parentTransform.TransformPoint(m_LocalPosition); }
-			set { m_LocalPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+			get { Refresh(); return new Vector3(world.m03, world.m13, world.m23); }
+			set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
 		}
 
 		public Quaternion rotation
 		{
-			get { return parentTransform == null ? m_LocalRotation : parentTransform.rotation * m_LocalRotation; }
-			set { m_LocalRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
+			get { Refresh(); return worldRotation; }
+			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 
 		public Vector3 lossyScale
 		{
-			get { return parentTransform == null ? m_LocalScale : Vector3.Scale(parentTransform.lossyScale, m_LocalScale); }
+			get { Refresh(); return worldScale; }
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
