@@ -33,6 +33,14 @@ static class World
 		Frames(1);
 	}
 
+	// Moves the player as a portal does.
+	public static void Teleport(Vector3 position)
+	{
+		PlayerController.Instance.transform.position = position;
+		PlayerController.Instance.GetComponent<RaycastCollision>().reset();
+		World.Frames(3);
+	}
+
 	public static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 
 	// Puts the mouse over a point of the world, as the main camera shows it.
