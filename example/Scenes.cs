@@ -155,7 +155,7 @@ namespace Example
 			levels.AddComponent<GameLevelManager>().levels = new List<GameLevel> { level0, level1 };
 
 			GameObject levelSelect = Make("LevelSelect", null, new Vector3(-15f, 0f, -5f));
-			Portal selectPortal = Portal("Exit0", levelSelect.transform, new Vector3(0f, 2.5f, 0f), 0f);
+			Portal selectPortal = Portal("Exit0", levelSelect.transform, new Vector3(0f, 2f, 0f), 0f);
 			selectPortal.other = level0.Enter;
 			selectPortal.isSavePoint = false;
 			selectPortal.gameObject.AddComponent<LevelSelectPortal>();

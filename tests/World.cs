@@ -9,6 +9,9 @@ static class World
 	public static void Load(int level)
 	{
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		Application.RequestedLevel = null;
+		Application.QuitRequested = false;
+		Application.OpenedURLs.Clear();
 		Scenes.Load(level);
 		Frames(2);
 	}
