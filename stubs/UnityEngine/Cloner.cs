@@ -145,9 +145,16 @@ namespace UnityEngine
 			for (Type t = target.GetType(); t != null && !IsEngine(t) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo field in t.GetFields(Fields))
 				{
-					if (!Serialized(field, false) || field.GetValue(target) != null || typeof(Object).IsAssignableFrom(field.FieldType))
+					if (!Serialized(field, false) || typeof(Object).IsAssignableFrom(field.FieldType))
 						continue;
 					Type type = field.FieldType;
+					object value = field.GetValue(target);
+					if (value != null)
+					{
+						if (!type.IsValueType && !(value is string) && !(value is IList))
+							FillSerializable(value);
+						continue;
+					}
 					if (type == typeof(string))
 						field.SetValue(target, string.Empty);
 					else if (type.IsArray)
