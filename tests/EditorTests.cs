@@ -29,13 +29,20 @@ public class EditorTests
 		World.Frames(3);
 		Assert.Null(alongY.Inputs[0]);
 
-		World.Point(wave.Find("ConnectorOut(Clone)").position);
+		Drag(wave.Find("ConnectorOut(Clone)"), Part("NodeTranslateObject(Clone)/GUINode(Clone)").GetChild(3));
+		Assert.Equal(alongY.transform, Part("NodeTranslateObject(Clone)/GUINode(Clone)").GetComponent<NodeModel>().Inputs[1]);
+		Drag(wave.Find("ConnectorOut(Clone)"), input);
+		Assert.Equal(wave, alongY.Inputs[0]);
+	}
+
+	static void Drag(Transform from, Transform to)
+	{
+		World.Point(from.position);
 		Input.SetKey(KeyCode.Mouse0, true);
 		World.Frames(2);
-		World.Point(input.position);
+		World.Point(to.position);
 		Input.SetKey(KeyCode.Mouse0, false);
 		World.Frames(5);
-		Assert.Equal(wave, alongY.Inputs[0]);
 	}
 
 	[Fact]
@@ -52,12 +59,7 @@ public class EditorTests
 		Transform two = Part("NodeTwo(Clone)/GUINode(Clone)");
 		Assert.Equal(5, context.GetComponentsInChildren<NodeImpl>().Length);
 
-		World.Point(two.position);
-		Input.SetKey(KeyCode.Mouse0, true);
-		World.Frames(2);
-		World.Point(context.GetComponent<NodeScreen>().Remover.position);
-		Input.SetKey(KeyCode.Mouse0, false);
-		World.Frames(3);
+		Drag(two, context.GetComponent<NodeScreen>().Remover);
 		Assert.Equal(4, context.GetComponentsInChildren<NodeImpl>().Length);
 
 		World.Tap(KeyCode.Escape);
