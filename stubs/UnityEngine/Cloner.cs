@@ -73,7 +73,7 @@ namespace UnityEngine
 		// The engine's own components keep all their state but what is marked [NonSerialized].
 		static bool Serialized(FieldInfo field, bool engine)
 		{
-			if (field.IsNotSerialized || field.IsStatic)
+			if (field.IsDefined(typeof(NonSerializedAttribute), false) || field.IsStatic)
 				return false;
 			if (engine)
 				return true;
