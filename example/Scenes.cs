@@ -128,8 +128,11 @@ namespace Example
 			audio.gameMusic = new FMODAsset { path = "event:/music" };
 			GameFont font = managers.GetComponent<GameFont>();
 			font.numbers = new Mesh[10];
-			for (int i = 0; i < font.numbers.Length; i++)
-				font.numbers[i] = new Mesh();
+			font.characters = new Mesh[128];
+			for (int i = 0; i < font.characters.Length; i++)
+				font.characters[i] = new Mesh();
+			Array.Copy(font.characters, '0', font.numbers, 0, 10);
+			font.material = new Material((Shader)null);
 
 			GameObject placeholder = Make("MainCamera", null, new Vector3(0f, 1.75f, 0f), typeof(Camera));
 			placeholder.tag = "MainCamera";
@@ -160,8 +163,7 @@ namespace Example
 			selectPortal.isSavePoint = false;
 			selectPortal.gameObject.AddComponent<LevelSelectPortal>();
 			Transform label = Make("Label", levelSelect.transform, new Vector3(0f, 5.5f, 0f)).transform;
-			for (int i = 0; i < 2; i++)
-				Make("Quad", Make(i.ToString(), label, new Vector3(0.5f - i, 0f, 0f)).transform, Vector3.zero, typeof(MeshFilter), typeof(MeshRenderer));
+			Transform[] digits = { Make("0", label, new Vector3(0.5f, 0f, 0f)).transform, Make("1", label, new Vector3(-0.5f, 0f, 0f)).transform };
 
 			GameObject programmed = Box("Object", null, new Vector3(0f, 1.25f, 6f), new Vector3(1f, 1.5f, 1f));
 			programmed.tag = "Object";
@@ -196,6 +198,9 @@ namespace Example
 			Box("Pillar", pillars.transform, new Vector3(3f, 1.5f, 0f), new Vector3(1f, 3f, 1f));
 			pillars.AddComponent<CombineMeshes>();
 			Wake();
+			// The level number's glyphs, as the editor makes them with the game's font.
+			foreach (Transform digit in digits)
+				GameFont.AddTextMeshes(digit, "0");
 		}
 
 		static GameLevel Level(string name, Transform parent, Vector3 position)

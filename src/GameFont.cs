@@ -41,7 +41,7 @@ public class GameFont : MonoBehaviour
                 continue;
             }
 
-            var charTransform = GameObject.CreatePrimitive(PrimitiveType.Quad).transform;
+            var charTransform = GameObject.CreatePrimitive(PrimitiveType.Cube).transform;
             charTransform.parent = parent;
             charTransform.name = "Quad";
             charTransform.GetComponent<MeshFilter>().mesh = Instance.characters[code];

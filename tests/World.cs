@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Example;
 using UnityEngine;
 
@@ -65,7 +66,7 @@ static class World
 	public static string Program(string name, params string[] lines)
 	{
 		File.WriteAllText(Path.Combine(Application.dataPath, "Resources", name + ".txt"),
-			"Null Program --- Id, Function, x, y, InputId0, InputId1, InputId2 --- (0.4)\n" + string.Join("\n", lines) + "\n");
+			"Null Program --- Id, Function, x, y, InputId0, InputId1, InputId2 --- (0.4)\n" + string.Concat(lines.Select(l => l + "\n")));
 		return name;
 	}
 }
