@@ -13,15 +13,7 @@ namespace Example
 
 		static GameObject Make(string name, Transform parent, Vector3 position, params Type[] components)
 		{
-			GameObject go = new GameObject(name);
-			if (parent == null)
-			{
-				go.SetActive(false);
-				roots.Add(go);
-			}
-			else
-				go.transform.parent = parent;
-			go.transform.localPosition = position;
+			GameObject go = Place(new GameObject(name), parent, position);
 			foreach (Type type in components)
 				go.AddComponent(type);
 			return go;
@@ -29,8 +21,16 @@ namespace Example
 
 		static GameObject Box(string name, Transform parent, Vector3 position, Vector3 scale, bool trigger = false)
 		{
-			GameObject go = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			GameObject go = Place(GameObject.CreatePrimitive(PrimitiveType.Cube), parent, position);
 			go.name = name;
+			go.transform.localScale = scale;
+			go.collider.isTrigger = trigger;
+			return go;
+		}
+
+		// A root waits inactive until the scene is complete.
+		static GameObject Place(GameObject go, Transform parent, Vector3 position)
+		{
 			if (parent == null)
 			{
 				go.SetActive(false);
@@ -39,8 +39,6 @@ namespace Example
 			else
 				go.transform.parent = parent;
 			go.transform.localPosition = position;
-			go.transform.localScale = scale;
-			go.collider.isTrigger = trigger;
 			return go;
 		}
 
