@@ -255,6 +255,7 @@ namespace UnityEngine
 		{
 			float dt = Time.fixedDeltaTime;
 			List<Collider> all = Colliders(~0);
+			Rigidbody[] owners = all.ConvertAll(c => c.attachedRigidbody).ToArray();
 			List<Rigidbody> bodies = new List<Rigidbody>();
 			foreach (GameObject go in Runtime.objects)
 			{
@@ -283,13 +284,15 @@ namespace UnityEngine
 				Rigidbody body = bodies[i];
 				if (body.isKinematic)
 					continue;
-				foreach (Collider mine in all)
+				for (int m = 0; m < all.Count; m++)
 				{
-					if (mine.isTrigger || mine.attachedRigidbody != body)
+					Collider mine = all[m];
+					if (mine.isTrigger || owners[m] != body)
 						continue;
-					foreach (Collider other in all)
+					for (int o = 0; o < all.Count; o++)
 					{
-						Rigidbody otherBody = other.attachedRigidbody;
+						Collider other = all[o];
+						Rigidbody otherBody = owners[o];
 						if (other.isTrigger || otherBody == body || (otherBody != null && !otherBody.isKinematic && bodies.IndexOf(otherBody) < i))
 							continue;
 						Bounds a = mine.bounds, b = other.bounds;
@@ -328,7 +331,7 @@ namespace UnityEngine
 			foreach (Collider c in all)
 				lastBounds[c] = c.bounds;
 			SendCollisions(now);
-			SendTriggers(all);
+			SendTriggers(all, owners);
 		}
 
 		static Collision Reversed(Collision c)
@@ -361,11 +364,10 @@ namespace UnityEngine
 
 		// Two boxes overlapping, one of them a trigger and one with a rigidbody, send OnTrigger messages
 		// to both objects.
-		static void SendTriggers(List<Collider> all)
+		static void SendTriggers(List<Collider> all, Rigidbody[] owners)
 		{
 			HashSet<Tuple<Collider, Collider>> now = new HashSet<Tuple<Collider, Collider>>();
 			Bounds[] boxes = all.ConvertAll(c => c.bounds).ToArray();
-			Rigidbody[] owners = all.ConvertAll(c => c.attachedRigidbody).ToArray();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
