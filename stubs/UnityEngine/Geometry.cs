@@ -109,12 +109,6 @@ namespace UnityEngine
 
 		public float SqrDistance(Vector3 p) { return (ClosestPoint(p) - p).sqrMagnitude; }
 
-		public bool Intersects(Bounds other)
-		{
-			Vector3 a0 = min, a1 = max, b0 = other.min, b1 = other.max;
-			return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-		}
-
 		// Slab test; a ray starting inside the box does not hit it, as with Unity's colliders.
 		public bool IntersectRay(Ray ray, out float distance, out Vector3 normal)
 		{

@@ -244,8 +244,6 @@ namespace UnityEngine
 		public Vector2 mainTextureOffset { get { return Get("_MainTex_Offset", Vector2.zero); } set { values["_MainTex_Offset"] = value; } }
 
 		public Color GetColor(string name) { return Get(name, Color.white); }
-		public float GetFloat(string name) { return Get(name, 0f); }
-		public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
 
 		public void SetColor(string name, Color value) { values[name] = value; }
 		public void SetFloat(string name, float value) { values[name] = value; }
