@@ -43,6 +43,9 @@ public class RuleTests
 	public void ACreatedCopyGetsItsOwnIdGrowsAndShrinksAwayAfterItsNodeGoes()
 	{
 		World.Load(1);
+		// A copy is made at most every 0.125 s of game time, counted from 0.
+		while(Time.time <= 0.125f)
+			World.Frames(1);
 		Transform holder = new GameObject("Holder").transform;
 		ScreenManager.CreateScreen(holder, World.Program("test_copy",
 			"0,NodeOne,0,0,0,NONE,NONE,NONE,",
