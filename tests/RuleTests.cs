@@ -44,7 +44,7 @@ public class RuleTests
 	{
 		World.Load(1);
 		// A copy is made at most every 0.125 s of game time, counted from 0.
-		while(Time.time <= 0.125f)
+		while (Time.time <= 0.125f)
 			World.Frames(1);
 		Transform holder = new GameObject("Holder").transform;
 		ScreenManager.CreateScreen(holder, World.Program("test_copy",
