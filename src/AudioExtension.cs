@@ -12,8 +12,8 @@ public static class AudioExtension
 			return null;
 
 		float t = Random.Range( 0.0f, 1.0f );
-		// Maps 0..1 onto indices 0 to Length - 1.
-		int i = Mathf.RoundToInt( t * ( clips.Length - 1 ) );
+		// Splits 0..1 into Length equal parts, one for each index; t = 1 falls in the last.
+		int i = Mathf.Min( ( int )( t * clips.Length ), clips.Length - 1 );
 		return clips[ i ];
 	}
 

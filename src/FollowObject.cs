@@ -8,10 +8,21 @@ public class FollowObject : MonoBehaviour
     set;
   }
 
+  PreCull preCull;
+
   void Start()
   {
     if (!MainCamera.Instance.UsingVR)
-      MainCamera.Instance.View.GetComponent<PreCull>().PreCullEvt += Update;
+    {
+      preCull = MainCamera.Instance.View.GetComponent<PreCull>();
+      preCull.PreCullEvt += Update;
+    }
+  }
+
+  void OnDestroy()
+  {
+    if (preCull != null)
+      preCull.PreCullEvt -= Update;
   }
 
   void Update()

@@ -8,12 +8,23 @@ public class FollowOrientation : MonoBehaviour
     set;
   }
 
+  PreCull preCull;
+
   void Start()
   {
     // Outside VR rotation is also copied just before culling, so it matches a camera that moved
     // after Update.
     if (!MainCamera.Instance.UsingVR)
-      MainCamera.Instance.View.GetComponent<PreCull>().PreCullEvt += Update;
+    {
+      preCull = MainCamera.Instance.View.GetComponent<PreCull>();
+      preCull.PreCullEvt += Update;
+    }
+  }
+
+  void OnDestroy()
+  {
+    if (preCull != null)
+      preCull.PreCullEvt -= Update;
   }
 
   void Update()

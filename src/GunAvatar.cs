@@ -173,8 +173,9 @@ public class GunAvatar : MonoBehaviour
         
         Vector3[] verts = GetComponent<MeshFilter>().mesh.vertices;
         
-        foreach (Vector3 v in verts)
+        foreach (int index in GetComponent<MeshFilter>().mesh.triangles)
         {
+          Vector3 v = verts[index];
           // Scaled by 5% so the wire outline sits just outside the solid mesh.
           GL.Vertex3(v.x * 1.05f, v.y * 1.05f, v.z * 1.05f);
         }

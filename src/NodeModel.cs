@@ -39,7 +39,7 @@ public class NodeModel : MonoBehaviour
 		// Rounds rather than truncates with the "0.0" format, e.g. "2.46" gives "2.5"; "3.0" has
 		// no fraction and prints as "3".
 		float x = float.Parse( val, System.Globalization.CultureInfo.InvariantCulture );
-		if ( x - ( int )x > 0.0f )
+		if ( x - ( int )x != 0.0f )
 			return x.ToString( "0.0", System.Globalization.CultureInfo.InvariantCulture );
 		else
 			return x.ToString( System.Globalization.CultureInfo.InvariantCulture );

@@ -3,6 +3,7 @@ using UnityEngine;
 public class PlayerAvatar : MonoBehaviour {
 
 	Transform body;
+	PreCull preCull;
 
 	void Awake() {
 		body = transform.FindChild("LowerBody");
@@ -11,7 +12,13 @@ public class PlayerAvatar : MonoBehaviour {
 	void Start() {
 		// Also runs just before the view culls, so the body lines up with the final pose of that
 		// frame.
-		MainCamera.Instance.View.GetComponent<PreCull>().AfterPreCullEvt += LateUpdate;
+		preCull = MainCamera.Instance.View.GetComponent<PreCull>();
+		preCull.AfterPreCullEvt += LateUpdate;
+	}
+
+	void OnDestroy() {
+		if(preCull != null)
+			preCull.AfterPreCullEvt -= LateUpdate;
 	}
 
 	void LateUpdate() {

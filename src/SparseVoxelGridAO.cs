@@ -24,7 +24,7 @@ public class SparseVoxelGridAO : ImageEffectBase
     {
         // The temporary texture is taken here and released in OnPostRender, so the two must stay
         // paired.
-        aoTex = RenderTexture.GetTemporary(Screen.height, Screen.width);
+        aoTex = RenderTexture.GetTemporary(Screen.width, Screen.height);
 
         RenderTexture backup = RenderTexture.active;
 
@@ -55,7 +55,7 @@ public class SparseVoxelGridAO : ImageEffectBase
                 float u = (float)x / voxelTex.width;
                 float _u = (x + 1f) / voxelTex.width;
                 float v = (float)y / voxelTex.height + sliceOffset;
-                float _v = (y - 1f) / voxelTex.height + sliceOffset;
+                float _v = (y + 1f) / voxelTex.height + sliceOffset;
 
                 // grab the voxel position
                 Vector3 point = new Vector3(x, y, z) * 2f - Vector3.one * voxelTex.width;
