@@ -132,7 +132,7 @@ public class MenuCamera : MonoBehaviour {
     void Start() {
         cursor.localScale = Scale * z;
         // Menus keep the system cursor free but hidden, and draw this cursor instead.
-        Screen.lockCursor = false;
+        LockCursor = false;
         Screen.showCursor = false;
     }
 

@@ -78,7 +78,7 @@ public class NodeContext : MonoBehaviour
 				foreach (NodeImpl node in NodeList)
 				{
 					bool b0 = selectNode == null && !node.Controller.Locked;
-					bool b1 = selectNode != null && node.transform.localPosition.x > selectNode.transform.localPosition.x;
+					bool b1 = selectNode != null && !node.Controller.Locked && node.transform.localPosition.x > selectNode.transform.localPosition.x;
 					if (b0 || b1)
 						selectNode = node;
 				}

@@ -36,10 +36,10 @@ public class NodeController : RayGameObject {
 	public static NodeController FindClosestNode(List<NodeImpl> nodes, Vector2 direction) {
 		NodeImpl closest = null;
 		foreach (NodeImpl impl in nodes) {
-			// The first pick must be unlocked, but later picks are not checked for Locked; the
-			// result is the node with the greatest local x, and an empty list leaves closest null.
+			// Only unlocked nodes are picked; the result is the unlocked node with the greatest
+			// local x, and a list without one leaves closest null.
 			bool cond1 = closest == null && !impl.Controller.Locked;
-			bool cond2 = closest != null && impl.transform.localPosition.x > closest.transform.localPosition.x;
+			bool cond2 = closest != null && !impl.Controller.Locked && impl.transform.localPosition.x > closest.transform.localPosition.x;
 			if (cond1 || cond2) {
 				closest = impl;
 			}

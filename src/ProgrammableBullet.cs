@@ -19,8 +19,8 @@ public class ProgrammableBullet : MonoBehaviour
         if (values == null)
         {
             values = gameObject.AddComponent<ProgrammableValues>();
-            values.SetPostExecutionDelegate(new System.Action(PostExecution));
         }
+        values.SetPostExecutionDelegate(new System.Action(PostExecution));
 
         StartCoroutine(Grow());
     }

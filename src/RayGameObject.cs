@@ -88,8 +88,7 @@ public class RayGameObject : MonoBehaviour
 					if ( distance < minDistance )
 					{
 						minDistance = distance;
-						if ( rgo != null )
-							closestObject = rgo.id;
+						closestObject = rgo != null ? rgo.id : 0;
 					}
 				}
 			}

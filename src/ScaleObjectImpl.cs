@@ -5,7 +5,7 @@ public class ScaleObjectImpl : NodeImpl {
 		(o, x) => {
 			var pv = o.GetComponent<ProgrammableValues>();
 			if (pv != null) 
-				pv.TargetScale = pv.InitialScale * Mathf.Max(x, 1f);
+				pv.TargetScale = pv.InitialScale * x;
 			return o;
 		};
 		

@@ -83,4 +83,30 @@ public class EditorTests
 		World.Point(item.position);
 		World.Tap(KeyCode.Mouse0);
 	}
+
+	[Fact]
+	public void AWallInFrontHidesAnObjectFromTheCursor()
+	{
+		World.Load(1);
+		World.Frames(20);
+		ProgrammableObject target = World.Find<ProgrammableObject>("Object");
+		Assert.True(target.MouseOver);
+		GameObject.CreatePrimitive(PrimitiveType.Cube).transform.position = new Vector3(0f, 1.5f, 3f);
+		World.Frames(3);
+		Assert.False(target.MouseOver);
+	}
+
+	[Fact]
+	public void SelectingAScreenWithTheKeysPassesOverLockedNodes()
+	{
+		World.Load(1);
+		NodeContext context = ScreenManager.CreateScreen(new GameObject("Holder").transform, World.Program("test_select",
+			"0,NodeOne,0,0,0,NONE,NONE,NONE,",
+			"1,NodeTwo,1,0.3,0,NONE,NONE,NONE,"));
+		World.Frames(2);
+		context.HasSelection = true;
+		NodeImpl[] nodes = context.GetComponentsInChildren<NodeImpl>(true);
+		Assert.True(nodes[0].Controller.Selected);
+		Assert.False(nodes[1].Controller.Selected);
+	}
 }

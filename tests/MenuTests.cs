@@ -22,6 +22,10 @@ public class MenuTests
 
 		World.Point(Text("Items/Credits").transform.position);
 		Assert.Equal(Color.black, Text("Items/Credits").color);
+		// The drawn cursor shows where the mouse is.
+		Vector2 cursor;
+		Assert.True(Example.Program.OnScreen(GameObject.Find("MainCamera/Cursor").transform.position, out cursor));
+		Assert.InRange(Vector3.Distance(cursor, Input.mousePosition), 0f, 1f);
 		Click("Items/Options");
 		Click("Options/Rift");
 		Assert.Equal("OCULUS RIFT ON", Text("Options/Rift").text);

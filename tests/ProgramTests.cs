@@ -159,5 +159,12 @@ public class ProgramTests
 		Assert.InRange(Vector3.Distance(t.position, new Vector3(0f, 1.25f, 6f)), 0f, 0.05f);
 		Assert.InRange(Vector3.Distance(t.localScale, new Vector3(1f, 1.5f, 1f)), 0f, 0.05f);
 		Assert.False(t.collider.isTrigger);
+
+		Apply(World.Program("test_shrink",
+			"0,NodeMainObject,0,0,0,NONE,NONE,NONE,",
+			"1,NodeHalf,0,0,0,NONE,NONE,NONE,",
+			"2,NodeScaleObject,0,0,0,0,1,NONE,"));
+		World.Frames(60);
+		Assert.InRange(Vector3.Distance(t.localScale, Vector3.one), 0f, 0.05f);
 	}
 }

@@ -64,4 +64,28 @@ public class RuleTests
 		World.Frames(560);
 		Assert.True(copy == null);
 	}
+
+	[Fact]
+	public void CopiesGrowToTheirSizeWithOrWithoutValuesOfTheirOwn()
+	{
+		World.Load(1);
+		while (Time.time <= 0.125f)
+			World.Frames(1);
+		ScreenManager.CreateScreen(new GameObject("Holder").transform, World.Program("test_cube_copy",
+			"0,NodeVectorOne,0,0,0,NONE,NONE,NONE,",
+			"1,NodeCube,0,0,0,0,NONE,NONE,",
+			"2,NodeTrue,0,0,0,NONE,NONE,NONE,",
+			"3,NodeCreateObject,0,0,0,2,1,NONE,"));
+		World.Frames(40);
+		ProgrammableBullet copy = UnityEngine.Object.FindObjectOfType(typeof(ProgrammableBullet)) as ProgrammableBullet;
+		Assert.InRange(copy.transform.localScale.y, 0.95f, 1f);
+
+		GameObject crate = GameObject.CreatePrimitive(PrimitiveType.Cube);
+		crate.AddComponent<OnCollisionInfo>();
+		crate.AddComponent<Rigidbody>().isKinematic = true;
+		crate.AddComponent<ProgrammableValues>();
+		crate.AddComponent<ProgrammableBullet>();
+		World.Frames(40);
+		Assert.InRange(crate.transform.localScale.y, 0.95f, 1f);
+	}
 }

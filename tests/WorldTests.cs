@@ -38,6 +38,7 @@ public class WorldTests
 		Assert.All(machine.Cast<Transform>(), c => Assert.InRange(c.localPosition.x, -25f, 27.5f));
 
 		GameObject pillars = GameObject.Find("Pillars");
+		Assert.True(pillars.activeSelf);
 		Assert.All(pillars.transform.Cast<Transform>(), c => Assert.False(c.gameObject.activeSelf));
 		Assert.Equal(48, pillars.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 	}
