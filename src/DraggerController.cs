@@ -9,7 +9,7 @@ public class DraggerController : RayGameObject {
 	public override void Start () {
 		base.Start();
 		
-		model = base.GetComponent<DraggerModel>();
+		model = GetComponent<DraggerModel>();
 	}
 	
 	private void Update() {

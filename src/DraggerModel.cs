@@ -25,8 +25,8 @@ public class DraggerModel : ConnectorModel {
 	public bool Hide {
 		get {
 			if(DropperModel.Currents.Count > 0) {
-				foreach(DropperModel dopplr in DropperModel.Currents) {
-					if(dopplr.Type == Type || dopplr.IsGeneric) {
+				foreach(DropperModel dropper in DropperModel.Currents) {
+					if(dropper.Type == Type || dropper.IsGeneric) {
 						return false;
 					}
 				}

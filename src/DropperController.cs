@@ -22,7 +22,7 @@ public class DropperController : RayGameObject {
 	}
 	
 	private void Awake () {
-		model = ExtGameObject.SafeGetComponent<DropperModel>(gameObject);
+		model = gameObject.SafeGetComponent<DropperModel>();
 	}
 	
 	public override void Start () {
@@ -97,7 +97,7 @@ public class DropperController : RayGameObject {
 	
 	private void OnTriggerStay(Collider other) {
 		if(other.gameObject.tag == "ScriptNodeDragger") {
-			DraggerModel dragger = ExtGameObject.SafeGetComponent<DraggerModel>(other.gameObject);
+			DraggerModel dragger = other.gameObject.SafeGetComponent<DraggerModel>();
 			
 			// Stay and Exit link only when nothing is dragging, so a dragger dropped onto the
 			// socket connects.
@@ -109,7 +109,7 @@ public class DropperController : RayGameObject {
 	
 	private void OnTriggerExit(Collider other) {
 		if(other.gameObject.tag == "ScriptNodeDragger") {
-			DraggerModel dragger = ExtGameObject.SafeGetComponent<DraggerModel>(other.gameObject);
+			DraggerModel dragger = other.gameObject.SafeGetComponent<DraggerModel>();
 			
 			if(!dragger.IsDragging && !other.GetComponent<DraggerController>().NController.IsDragging && !NController.IsDragging) {
 				ConnectWithDragger(dragger);

@@ -169,8 +169,6 @@ public class DropperModel : ConnectorModel {
 	}
 	
 	private void Update() {
-		bool inuse = true;
-		
 		if(IsGeneric) {
 			// A disconnected generic socket goes back to "Generic".
 			string setAs = Target == null? "Generic":Target.Type;
@@ -180,7 +178,7 @@ public class DropperModel : ConnectorModel {
 		Color oColor = ctrl.ConnectionLocked? NodeUtils.LockedColor:NodeUtils.DefaultColor;
 		mesh.renderer.SetMaterialColor(Show == true? oColor:NodeUtils.GrayedOutColor);
 		// The solid mesh shows when connected or hovered; otherwise only the outline is drawn.
-		mesh.renderer.enabled = (Target != null) || (IsHovered == inuse);
+		mesh.renderer.enabled = (Target != null) || IsHovered;
 	}
 	
 	// Draw only the outlines rather than entire mesh

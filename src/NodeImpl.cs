@@ -550,7 +550,7 @@ public abstract class NodeImpl : MonoBehaviour {
 		public override void Begin() {	
 			// The component-wise absolute value is taken, so the direction sign of the cross
 			// product is lost.
-			Load((Vector3 x, Vector3 y) => Vector3Ext.Abs(Vector3.Cross(x, y)));
+			Load((Vector3 x, Vector3 y) => Vector3.Cross(x, y).Abs());
 		}
 	}
 	

@@ -8,7 +8,7 @@ public class PlatformImpl : NodeImpl {
 	private Transform main;
 	
 	public override void Begin () {
-		var prefab = (Transform)((GameObject)Resources.Load ("ScriptPlatform")).transform;
+		var prefab = ((GameObject)Resources.Load ("ScriptPlatform")).transform;
 		inst = Instantiate (prefab, Vector3.zero, Quaternion.identity) as Transform;
 		inst.gameObject.name = "Cube";
 		inst.gameObject.SetActive(false);
@@ -27,7 +27,7 @@ public class PlatformImpl : NodeImpl {
 			// z.
 			var p = main.position + Vector3.Scale (main.forward, inst.localScale);
 			// Snaps to a 1.25 grid; for example x=3 gives floor(2.4)=2, then 2.5.
-			inst.position = Vector3Ext.Floor (p * 0.8f) * 1.25f;
+			inst.position = (p * 0.8f).Floor () * 1.25f;
 			return inst;
 		});
 	}

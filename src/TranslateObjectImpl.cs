@@ -6,7 +6,7 @@ public class TranslateObjectImpl : NodeImpl {
 			var pv = o.GetComponent<ProgrammableValues>();
 			if (pv != null) {
 				// The offset is passed through MakeValid with a limit of 10000 before use.
-				var delta = Vector3Ext.MakeValid(x, 10000f);
+				var delta = x.MakeValid(10000f);
 				// The target is measured from the starting position, so a repeated input does not
 				// keep moving the object.
 				pv.TargetPosition = pv.InitialPosition + delta;
