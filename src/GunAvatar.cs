@@ -115,7 +115,7 @@ public class GunAvatar : MonoBehaviour
   {
     float strength = Mathf.PerlinNoise(0, Time.time * 6);
     // Perlin values below 0.75 are zeroed, so glitches come in short bursts.
-    strength = (strength) < 0.75f ? 0 : strength;
+    strength = strength < 0.75f ? 0 : strength;
 
     bool enable = !ScreenManager.AnyActive() && PlayerController.Instance.GetGun().IsActive;
     float target = enable ? Mathf.Max(0, strength) : 0.0f;
@@ -195,8 +195,8 @@ public class GunAvatar : MonoBehaviour
     // Only the first live cursor gets the unit cube outline.
     if (cursors.Count > 0)
     {
-      Material max = Resources.Load("tile_line_mat") as Material;
-      max.SetPass(0);
+      Material mat = Resources.Load("tile_line_mat") as Material;
+      mat.SetPass(0);
       
       GL.PushMatrix();
       GL.MultMatrix(cursors[0].localToWorldMatrix); 

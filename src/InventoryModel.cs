@@ -224,15 +224,15 @@ public class InventoryModel : RayGameObject
 	private void OnDisable() { Back(); }
 	private void Update()
 	{
-		Func<Collider, bool> Raytacast = bounds =>
+		Func<Collider, bool> viewRayHits = target =>
 		{
 			RaycastHit HitInfo;
-			return bounds.Raycast(MainCamera.Instance.ViewRay, out HitInfo, 20f);
+			return target.Raycast(MainCamera.Instance.ViewRay, out HitInfo, 20f);
 		};
 		if (MainCamera.Instance != null && !GameManager.Instance.Paused)
 		{
 			// Hover on back
-			bool mouseHovering = Raytacast(back.collider) || (backSelected && HasSelection);
+			bool mouseHovering = viewRayHits(back.collider) || (backSelected && HasSelection);
 			// Grow the back button by 10% while hovered or selected, easing toward the target each
 			// frame.
 			var desired = mouseHovering ? initialBackScale * 1.1f : initialBackScale;
@@ -250,14 +250,14 @@ public class InventoryModel : RayGameObject
 			// Back to main
 			if (Input.anyKeyDown)
 			{
-				bool flag = false;
+				bool closeKeyDown = false;
 				// Any of these keys closes the inventory screen.
 				foreach (KeyCode keyCode in new KeyCode[] { KeyCode.Escape, KeyCode.W, KeyCode.A, KeyCode.S, KeyCode.D, KeyCode.Space })
 				{
 					if (Input.GetKeyDown(keyCode))
-						flag = true;
+						closeKeyDown = true;
 				}
-				if (flag)
+				if (closeKeyDown)
 				{
 					back.localScale = initialBackScale;
 					ScreenManager.MakeInactive();

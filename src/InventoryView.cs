@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class InventoryView : MonoBehaviour
 {
-	const float seperation = 1.1f;
+	const float separation = 1.1f;
 
 	InventoryModel model;
 
@@ -34,7 +34,7 @@ public class InventoryView : MonoBehaviour
 				int k = i % count;
 				// Place items in a column centred on the origin, e.g. 5 items give slots -2.2 to
 				// 2.2 in steps of 1.1.
-				var position = (j - count / 2) * seperation;
+				var position = (j - count / 2) * separation;
 
 				// Move halfway to the target slot each frame for a smooth slide.
 				items[k].localPosition = Vector3.Lerp(items[k].localPosition, new Vector3(0, position, 0), 0.5f);

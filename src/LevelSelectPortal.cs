@@ -89,10 +89,10 @@ public class LevelSelectPortal : MonoBehaviour {
                     trans.localScale = Vector3.one * 0.125f;
                     trans.renderer.material.color = GameColors.White;
                     // Button 0 steps the level by +1 and button 1 by -1.
-                    var i2 = ++currentId - i * 2;
+                    var nextId = ++currentId - i * 2;
                     // Adding Count before the modulo keeps a step below zero in range: with 5
                     // levels, 0 - 1 gives (-1 + 5) % 5 = 4.
-                    currentId = (i2 + GameLevelManager.SelectLevels.Count) % GameLevelManager.SelectLevels.Count;
+                    currentId = (nextId + GameLevelManager.SelectLevels.Count) % GameLevelManager.SelectLevels.Count;
                     SetLevel(GameLevelManager.SelectLevels[currentId]);
                 }
                 // Resting size is a quarter of the target scale, so a hovered button eases toward

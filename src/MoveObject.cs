@@ -27,8 +27,7 @@ public class MoveObject: MonoBehaviour {
 	}
 
 	void FixedUpdate() {
-		var _speed = speed;
-		var frac = funcOfTime(Time.time * _speed);
+		var frac = funcOfTime(Time.time * speed);
 		// The object only moves between InitialPosition and InitialPosition + offset.
 		values.TargetPosition = values.InitialPosition + Vector3.Lerp(Vector3.zero, offset, frac);
 	}

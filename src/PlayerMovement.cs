@@ -202,8 +202,8 @@ public class PlayerMovement : MonoBehaviour
         {
             float xRot = 0.0F;
             // In VR, walking follows the headset's yaw plus the body's yaw, with pitch ignored.
-            Quaternion ppp = Quaternion.Euler(xRot, OVRManager.display.GetEyePose(OVREye.Left).orientation.eulerAngles.y + bodyTransform.rotation.eulerAngles.y, 0.0F);
-            Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero, ppp, Vector3.one);
+            Quaternion heading = Quaternion.Euler(xRot, OVRManager.display.GetEyePose(OVREye.Left).orientation.eulerAngles.y + bodyTransform.rotation.eulerAngles.y, 0.0F);
+            Matrix4x4 matrix = Matrix4x4.TRS(Vector3.zero, heading, Vector3.one);
             moveDirection = matrix.MultiplyPoint3x4(mMovement);
         }
         moveDirection *= mSpeed;
@@ -286,11 +286,11 @@ public class PlayerMovement : MonoBehaviour
 
         if (values.TargetForce.magnitude > 0.0F)
         {
-            Vector3 forc = values.TargetForce;
+            Vector3 force = values.TargetForce;
             values.TargetForce = Vector3.zero;
-            rigidbody.AddForce(forc, ForceMode.Impulse);
+            rigidbody.AddForce(force, ForceMode.Impulse);
             // Force 0 gives volume 0 and pitch 3; force 500 or above gives volume 1 and pitch 1.
-            AudioManager.Instance.forceJump.Play(Mathf.Clamp01(forc.magnitude * 0.002F), 1.0F + (1.0F - Mathf.Clamp01(forc.magnitude * 0.002F)) * 2.0F);
+            AudioManager.Instance.forceJump.Play(Mathf.Clamp01(force.magnitude * 0.002F), 1.0F + (1.0F - Mathf.Clamp01(force.magnitude * 0.002F)) * 2.0F);
         }
 
         collider.isTrigger = values.TargetTrigger;

@@ -31,18 +31,18 @@ public class PlayerSpawn : MonoBehaviour
         Object.Destroy(cameraTransform.gameObject);
 
         //Same thing above, but for the player
-        Transform playy = Instantiate(playerPrefab, transform.position + Vector3.up * 0.48F, Quaternion.identity) as Transform;
+        Transform player = Instantiate(playerPrefab, transform.position + Vector3.up * 0.48F, Quaternion.identity) as Transform;
         // Portals only react to a collider named "Player".
-        playy.name = "Player";
+        player.name = "Player";
 
         //Follow objects
-        cam.GetComponent<FollowObject>().Follow = playy.FindChild("UpperBody/Head");
+        cam.GetComponent<FollowObject>().Follow = player.FindChild("UpperBody/Head");
 
         FollowOrientation orientation = cam.GetComponentInChildren<FollowOrientation>();
         // Only the alternate camera prefab may have a body-orientation follower.
         if(orientation != null)
         {
-            orientation.Follow = playy.FindChild("UpperBody");
+            orientation.Follow = player.FindChild("UpperBody");
         }
     }
 

@@ -20,7 +20,7 @@ public class ProgrammableBullet : MonoBehaviour
         {
             values = gameObject.AddComponent<ProgrammableValues>();
         }
-        values.SetPostExecutionDelegate(new System.Action(PostExecution));
+        values.SetPostExecutionDelegate(PostExecution);
 
         StartCoroutine(Grow());
     }
@@ -124,9 +124,9 @@ public class ProgrammableBullet : MonoBehaviour
 
             if (values.TargetForce.magnitude > 0.0F)
             {
-                Vector3 forc = values.TargetForce;
+                Vector3 force = values.TargetForce;
                 values.TargetForce = Vector3.zero;
-                rigidbody.AddForce(forc, ForceMode.Impulse);
+                rigidbody.AddForce(force, ForceMode.Impulse);
             }
 
             rigidbody.isKinematic = !values.UsePhysics;
