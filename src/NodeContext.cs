@@ -239,7 +239,7 @@ public class NodeContext : MonoBehaviour
 				{
 					int input = int.Parse(str);
 					DropperModel drop = inputs[i];
-					DraggerModel drag = NodeList[input].Model.Output as DraggerModel;
+					DraggerModel drag = NodeList[input].Model.Output;
 					// Connect both ends so each connector knows its partner.
 					drop.Target = drag;
 					drag.Target = drop;
@@ -322,7 +322,7 @@ public class NodeContext : MonoBehaviour
 	}
 	public Transform CreateNewInstance(Transform prefab)
 	{
-		Transform node = (Instantiate(prefab, transform.position, transform.rotation) as Transform);
+		Transform node = Instantiate(prefab, transform.position, transform.rotation) as Transform;
 		node.parent = transform;
 		node.localPosition = Vector3.zero;
 		// Setup new node
@@ -331,11 +331,10 @@ public class NodeContext : MonoBehaviour
 		// position.
 		node_comp.Id = NodeList.Count - 1;
 		node_comp.Factory = this;
-		node.GetComponent<NodeImpl>().CreatedFromResource = false;
+		node_comp.CreatedFromResource = false;
 		node_comp.Begin();
 		node_comp.Model.transform.localRotation = Quaternion.identity;
-		var modelComp = node_comp.Model as NodeModel;
-		modelComp.Name = prefab.name.Substring(4);
+		node_comp.Model.Name = prefab.name.Substring(4);
 		NodeList.Add(node_comp);
 
 		return node;

@@ -123,14 +123,13 @@ public class NodeController : RayGameObject {
 		// extents; the test uses x and y only and strict comparisons, so boxes that only touch do
 		// not overlap.
 		Vector3 cPos = transform.parent.localPosition;
-		Vector3 other = position;
 		Vector3 cSca = Vector3.Scale(transform.parent.localScale, transform.localScale) * 0.5f;
 		Vector3 oSca = size * 0.5f;
 
-		if(cPos.x + cSca.x > other.x - oSca.x &&
-		cPos.x - cSca.x < other.x + oSca.x &&
-		cPos.y + cSca.y > other.y - oSca.y &&
-		cPos.y - cSca.y < other.y + oSca.y){
+		if(cPos.x + cSca.x > position.x - oSca.x &&
+		cPos.x - cSca.x < position.x + oSca.x &&
+		cPos.y + cSca.y > position.y - oSca.y &&
+		cPos.y - cSca.y < position.y + oSca.y){
 			return true;
 		}
 		return false;

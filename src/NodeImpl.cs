@@ -439,10 +439,10 @@ public abstract class NodeImpl : MonoBehaviour {
 		
 		public override void Begin() {
 			Load(() => {
-				float center = Time.time;
+				float now = Time.time;
 				// The fractional part of the time; true during the second half of every second, so
 				// it flips every half second.
-				float time = center - Mathf.Floor(center);
+				float time = now - Mathf.Floor(now);
 				return (time > 0.5f);
 			});
 		}
@@ -586,9 +586,9 @@ public abstract class NodeImpl : MonoBehaviour {
 		
 		public override void Begin() {
 			Load((Transform o) => {
-				RayGameObject gameObject = o.GetComponent<RayGameObject>();
-				if(gameObject != null) {
-					return gameObject.MouseOver;
+				RayGameObject rayObject = o.GetComponent<RayGameObject>();
+				if(rayObject != null) {
+					return rayObject.MouseOver;
 				}
 				return false;
 			});

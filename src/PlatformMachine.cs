@@ -19,7 +19,7 @@ public class PlatformMachine : MonoBehaviour {
 			platforms[i] = pTrans.gameObject.AddComponent<ProgrammableValues>();
 			pTrans.renderer.material = material;
 			pTrans.localPosition = -25.0f * Vector3.right + 7.5f * i * Vector3.right;
-			pTrans.localScale = new Vector3(5.0f, 1.0f, 5.0f);
+			pTrans.localScale = scale;
 			pTrans.gameObject.AddComponent<Rigidbody>();
 			pTrans.rigidbody.isKinematic = true;
 			pTrans.collider.isTrigger = triggerByDefault;
@@ -29,15 +29,14 @@ public class PlatformMachine : MonoBehaviour {
 	void FixedUpdate() {
 		for(var i = 0; i < platforms.Length; ++i) {
 			var p = platforms[i];
-			var trans = platforms[i].transform;
+			var trans = p.transform;
 			// Past 27.5 a cube wraps back to -25 at zero size and with the default trigger state,
 			// so it grows back in.
 			if(trans.localPosition.x >= 27.5f) {
 				trans.localPosition = Vector3.right * -25.0f;
 				trans.localScale = Vector3.zero;
-				var triggerVal = triggerByDefault;
-				p.TargetTrigger = triggerVal;
-				trans.collider.isTrigger = triggerVal;
+				p.TargetTrigger = triggerByDefault;
+				trans.collider.isTrigger = triggerByDefault;
 				trans.renderer.material.color = Color.white;
 			}
 			// Each fixed step moves a cube 0.1 along x and closes 20% of the gap to its full size.

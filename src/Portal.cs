@@ -9,7 +9,7 @@ public class Portal : MonoBehaviour
     public bool isSavePoint = true;
 
     private bool isActive = false;
-    private Transform view;
+    private Transform otherView;
     private int matId;
     private List<Portal> ins = new List<Portal>();
     /// <summary>
@@ -31,13 +31,13 @@ public class Portal : MonoBehaviour
         // been linked before.
         set
         {
-            if (view != null)
+            if (otherView != null)
             {
                 other.Ins.Remove(this);
             }
 
             other = value;
-            view = other.View;
+            otherView = other.View;
             other.Ins.Add(this);
         }
     }
@@ -188,9 +188,9 @@ public class Portal : MonoBehaviour
 		{
 			Debug.LogError("Portal: " + name + " is not connected to another portal", transform);
 		}
-		if (view == null)
+		if (otherView == null)
 		{
-            view = other.View;
+            otherView = other.View;
             other.Ins.Add(this);
 		}
 
@@ -254,8 +254,8 @@ public class Portal : MonoBehaviour
     {
         if (Active)
         {
-            view.position = GetPortalPosition(MainCamera.Instance.View.transform.position);
-            view.rotation = GetPortalRotation(
+            otherView.position = GetPortalPosition(MainCamera.Instance.View.transform.position);
+            otherView.rotation = GetPortalRotation(
                 MainCamera.Instance.UsingVR ?
                 Quaternion.Euler(new Vector3(0.0F, MainCamera.Instance.transform.rotation.eulerAngles.y, 0.0F)) : 
                 MainCamera.Instance.View.transform.rotation);

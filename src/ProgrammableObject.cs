@@ -141,7 +141,7 @@ public class ProgrammableObject : RayGameObject
     }
 
     /// the unique glitch effect per object
-    private float id;
+    private float noiseOffset;
 
     /// the shared glitch materials
     private int matId;
@@ -156,7 +156,7 @@ public class ProgrammableObject : RayGameObject
 
         // This is a per-object offset into the Perlin noise, so objects glitch out of step with
         // each other.
-        id = Random.Range(-1f, 1f);
+        noiseOffset = Random.Range(-1f, 1f);
 
         // The first Start gives the shared mesh to every object collected so far and empties the
         // list. Objects awakened later are handled by the next Start.
@@ -349,7 +349,7 @@ public class ProgrammableObject : RayGameObject
         void Glitch()
     {
         // Noise below 0.75 is zeroed, so glitches come in short bursts rather than constantly.
-        float rand1 = Mathf.PerlinNoise(id * 10f, Time.time *6f);
+        float rand1 = Mathf.PerlinNoise(noiseOffset * 10f, Time.time *6f);
         float rand2 = rand1 < 0.75f ? 0f : rand1;
 
         // No new glitch starts while any screen is open. The existing magnitude halves each frame

@@ -159,7 +159,7 @@ public class ScreenManager : MonoBehaviour
   {
     int id = parent.GetInstanceID();
 
-    if (screens.ContainsKey(parent.GetInstanceID()))
+    if (screens.ContainsKey(id))
     {
       NodeContext screen = screens[id];
 

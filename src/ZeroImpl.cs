@@ -4,7 +4,7 @@ public class ZeroImpl : NodeImpl
 {
 	public override void Begin()
 	{
-		// default(float) is 0, which also makes the output type float.
-		Load( default( float ) );
+		// A float constant, so the output type is a number.
+		Load( 0f );
 	}
 }
